@@ -312,9 +312,7 @@ public class UIControl : MonoBehaviour {
 	}
 
 	public void LogOut() {
-		// StopCoroutine is given a new enumerator rather than the running one, so refreshes
-		// already started keep running.
-		StopCoroutine (UpdateProfilePicture ());
+		StopAllCoroutines ();
 		PlayGamesPlatform.Instance.SignOut ();
 		LogInButton.SetActive (true);
 		LogOutButton.SetActive (false);
