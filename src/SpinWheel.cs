@@ -296,6 +296,8 @@ public class SpinWheel : MonoBehaviour {
 	}
 	
 	public void Close () {
+		UIControl.Instance.HideSpinMenu ();
+		UIControl.Instance.ChekSpinMenuStatus ();
 	}
 
 	/// <summary>

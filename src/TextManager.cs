@@ -42,7 +42,8 @@ public class TextManager : MonoBehaviour
 		UIControl.Instance.settingsMenu.SetActive (false);
 		UIControl.Instance.mainMenu.SetActive (false);
 		if (!LoadLanguage (lang)) {
-			setLng = false;
+			// Falls back to local_en, which also reopens the menus closed above.
+			setLng = LoadLanguage ("local_en");
 			string cachedUsedLng = "local_en";
 			PlayerPrefs.SetString ("UsedLanguage", cachedUsedLng);
 		} else {
@@ -112,7 +113,9 @@ public class TextManager : MonoBehaviour
 			}
 		}
 		// These run only after a successful load; they depend on UIControl.Instance, so it must
-		// exist before any language is loaded.
+		// exist before any language is loaded. setLng is set first, so the reopened tx_LOC labels
+		// take the new texts.
+		setLng = true;
 		UIControl.Instance.settingsMenu.SetActive (wasSettingsActive);
 		UIControl.Instance.mainMenu.SetActive (true);
 		UIControl.Instance.spinTextToTranslate.text = GetText ("SPIN");

@@ -192,7 +192,7 @@ public class UIControl : MonoBehaviour {
 	
 	public void Reset ()
 	{
-		UnityEngine.SceneManagement.SceneManager.LoadScene("StickmanArcher"); // Load Current Scene
+		UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu"); // Load Current Scene
 	}
 	
 	public void ToggleMusic ()
