@@ -174,6 +174,7 @@ static class Scenes
 	{
 		return prices.Select ((price, i) => {
 			var item = Obj (name + i, tab);
+			item.AddComponent<Image> ();
 			Label (item, "Price", price.ToString ());
 			ButtonObj (item, "Buy");
 			ButtonObj (item, "Use", false);

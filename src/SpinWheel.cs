@@ -381,6 +381,7 @@ public class SpinWheel : MonoBehaviour {
 	public void SetLastSpinTime () {
 		String timeToSave = DateTime.Now.ToBinary().ToString();
 		timeDiferenceSinceLastSpin = new TimeSpan (0);
+		canSpin = false;
 		PlayerPrefs.SetString ("lastSpinTime", timeToSave);
 	}
 
