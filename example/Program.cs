@@ -30,11 +30,15 @@ static class Program
 	static MonoBehaviour dragHandler;
 	static bool mouseHeld;
 	static Vector2 pointer;
+	static bool sceneLoaded;
 
 	static void Main ()
 	{
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
-		Engine.sceneBuilder = Scenes.Build;
+		Engine.sceneBuilder = name => {
+			Scenes.Build (name);
+			sceneLoaded = true;
+		};
 		Engine.LoadScene ("MainMenu");
 		Frames (1);
 		Show ();
@@ -99,6 +103,11 @@ static class Program
 		for (int i = 0; i < count && !Engine.quitRequested; i++) {
 			Engine.Frame ();
 			PinContacts ();
+			// A new scene runs its first frame, where Start is called, before the screen is shown.
+			if (sceneLoaded) {
+				sceneLoaded = false;
+				count++;
+			}
 		}
 	}
 
