@@ -168,8 +168,9 @@ static class Program
 			mouseHeld = true;
 			Frames (1);
 		}
-		for (int i = 1; i <= 10; i++) {
-			pointer = from + (to - from) * (i / 10f);
+		// Ten steps to the end point, then two frames held there.
+		for (int i = 1; i <= 12; i++) {
+			pointer = from + (to - from) * (Math.Min (i, 10) / 10f);
 			if (dragHandler != null) {
 				Safely (() => ((IDragHandler)dragHandler).OnDrag (new PointerEventData { position = pointer }));
 			} else {

@@ -220,7 +220,7 @@ public class PlayerControl : MonoBehaviour
 		{
 			canDraw = false;
 			didDraw = true;
-			bow.DrawBow(Input.mousePosition);
+			bow.DrawBow(mousePos);
 		}
 	}
 
