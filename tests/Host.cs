@@ -17,7 +17,11 @@ static class Host
 		File.WriteAllLines (Path.Combine (folder, "PlayerPrefs.txt"), Array.ConvertAll (lines, l => string.Join ("\t", l.Split (' ', 3))));
 	}
 
-	public static string Run (string input, string folder = null)
+	/// <summary>
+	/// Launches the start, types the commands (separated by "; ") and returns what was printed:
+	/// item 0 the launch, item i what followed the i-th command.
+	/// </summary>
+	public static string[] Run (string commands, string folder = null)
 	{
 		var info = new ProcessStartInfo ("dotnet", "\"" + Path.Combine (AppContext.BaseDirectory, "Example.dll") + "\"") {
 			WorkingDirectory = folder ?? NewFolder (),
@@ -26,13 +30,12 @@ static class Host
 			StandardOutputEncoding = Encoding.UTF8,
 		};
 		using var process = Process.Start (info);
-		process.StandardInput.Write (input.Replace ("; ", "\n") + "\n");
+		process.StandardInput.Write (commands.Replace ("; ", "\n") + "\n");
 		process.StandardInput.Close ();
 		var output = process.StandardOutput.ReadToEnd ();
 		process.WaitForExit ();
-		return output;
+		return ("\n" + output).Split ("\n> ");
 	}
 
-	/// <summary>What the program printed after the last command that starts with the given text.</summary>
-	public static string After (string output, string command) => output.Substring (output.LastIndexOf ("> " + command));
+	public static string Today => DateTime.Now.DayOfWeek.ToString ();
 }
