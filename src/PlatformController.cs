@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves the platform between y 1.1 and y -4, switching direction when it passes -2.5 or 2.5, and
-/// optionally spins it.
+/// Moves the platform between y 1.1 and y -4, switching direction when it passes -2.5 or reaches
+/// 1.1, and optionally spins it.
 /// </summary>
 public class PlatformController : MonoBehaviour 
 {
@@ -40,7 +40,7 @@ public class PlatformController : MonoBehaviour
 			else
 			{
 				thisRb.MovePosition(Vector2.MoveTowards(transform.position, upPos, speed * Time.deltaTime));
-				if (transform.position.y >= 2.5f)
+				if (transform.position.y >= 1.1f)
 				{
 					gotDown = false;
 				}
