@@ -274,7 +274,7 @@ static class Program
 	static void World ()
 	{
 		var player = Engine.ActiveComponents<PlayerControl> ().First ();
-		Console.WriteLine ("player health " + player.health + (PlayerControl.isAlive ? "" : " (fallen)") + (player.shield.activeSelf ? ", shield on" : "") + ", deals " + PlayerControl.damageToDeal);
+		Console.WriteLine ("player health " + player.health + ", bar " + player.fillBar.transform.localScale.x.ToString ("0.00") + (PlayerControl.isAlive ? "" : " (fallen)") + (player.shield.activeSelf ? ", shield on" : "") + ", deals " + PlayerControl.damageToDeal);
 		foreach (var enemy in Engine.ActiveComponents<EnemyControl> ()) {
 			Console.WriteLine ("enemy " + enemy.name + " health " + enemy.health + (enemy.isAlive ? "" : " (fallen)") + ", deals " + EnemyControl.damageToDeal);
 		}
