@@ -155,6 +155,10 @@ static class Program
 	{
 		Release ();
 		if (GameUIControl.isMultiplayer && Engine.sceneName == "GameOnePlayer") {
+			if (Time.timeScale == 0) {
+				Console.WriteLine ("  a menu covers the screen");
+				return;
+			}
 			int side = from.x < Screen.width / 2f ? -1 : 1;
 			dragHandler = Engine.ActiveComponents<IBeginDragHandler> ().OfType<MonoBehaviour> ().FirstOrDefault (h => Math.Sign (h.transform.position.x) == side);
 			if (dragHandler == null) {
