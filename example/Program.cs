@@ -218,6 +218,11 @@ static class Program
 			Console.WriteLine (projectile == null ? "  no projectile is flying" : "  no collider at " + path);
 			return;
 		}
+		// The player's active shield surrounds the player, so an enemy projectile meets it first.
+		var player = Engine.ActiveComponents<PlayerControl> ().FirstOrDefault ();
+		if (!projectile.isPlayerArrow && player != null && player.shield.activeInHierarchy && target.transform.parent == player.transform) {
+			target = player.shield.GetComponent<Collider2D> ();
+		}
 		Console.WriteLine ("  " + projectile.name + " meets " + PathOf (target.gameObject));
 		Engine.Collide (projectile.gameObject, target, "OnCollisionEnter2D");
 	}

@@ -105,9 +105,7 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero => new Vector2 (0, 0);
-		public static Vector2 one => new Vector2 (1, 1);
 		public static Vector2 up => new Vector2 (0, 1);
-		public static Vector2 right => new Vector2 (1, 0);
 
 		public float magnitude => Mathf.Sqrt (x * x + y * y);
 
@@ -174,8 +172,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles;
 
 		public static Quaternion Euler (Vector3 euler) => new Quaternion { eulerAngles = euler };
-
-		public static Quaternion Euler (float x, float y, float z) => Euler (new Vector3 (x, y, z));
 	}
 
 	public static class Mathf

@@ -33,7 +33,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Escape
 	}
 
@@ -203,15 +202,8 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider { get; }
-		public Collider2D otherCollider { get; }
 
-		public GameObject gameObject => collider.gameObject;
-
-		public Collision2D (Collider2D collider, Collider2D otherCollider)
-		{
-			this.collider = collider;
-			this.otherCollider = otherCollider;
-		}
+		public Collision2D (Collider2D collider) => this.collider = collider;
 	}
 
 	public class Sprite : Object
@@ -250,15 +242,11 @@ namespace UnityEngine
 		}
 
 		public void SetPosition (int index, Vector3 position) => positions[index] = position;
-
-		public Vector3 GetPosition (int index) => positions[index];
 	}
 
 	public class Animator : Behaviour
 	{
 		Dictionary<int, float> layerWeights = new Dictionary<int, float> ();
-
-		public string state { get; private set; }
 
 		internal override Object Copy ()
 		{
@@ -267,7 +255,10 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public void Play (string stateName, int layer, float normalizedTime) => state = stateName;
+		/// <summary>No animation is played.</summary>
+		public void Play (string stateName, int layer, float normalizedTime)
+		{
+		}
 
 		public void SetLayerWeight (int layerIndex, float weight) => layerWeights[layerIndex] = weight;
 

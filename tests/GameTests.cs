@@ -59,7 +59,7 @@ public class GameTests
 	[Fact]
 	public void ItemsComeFromFreeStockThenCoinsAndTheShieldStopsHits ()
 	{
-		var screen = Host.Run ("seed 1; press PlayOnePlayer; wait 4; hit Player/Body; press BuyHealth; press BuyShield; wait 4; hit Player/Head; press BuyFreeze; wait 3.9; wait 0.2; press BuyHealth", Veteran ("int coins 190", "int usedFreeShield 1"));
+		var screen = Host.Run ("seed 1; press PlayOnePlayer; wait 4; hit Player/Body; press BuyHealth; press BuyShield; wait 5; hit Player/Head; press BuyFreeze; wait 3.9; wait 0.2; press BuyHealth", Veteran ("int coins 190", "int usedFreeShield 1"));
 		Assert.Contains ("ShieldButton, Count=\"1\", FreezeButton", screen[2]);
 		Assert.Contains ("player health 80", screen[4]);
 		Assert.Contains ("Coins=\"140\"", screen[5]);
@@ -67,6 +67,7 @@ public class GameTests
 		Assert.Contains ("shield on", screen[6]);
 		Assert.Contains ("ShieldButton, FreezeButton", screen[6]);
 		Assert.Contains ("Coins=\"140\"", screen[6]);
+		Assert.Contains ("Arrow meets Player/Shield", screen[8]);
 		Assert.Contains ("player health 100, bar 0.97, shield on", screen[8]);
 		Assert.Contains ("Coins=\"80\"", screen[9]);
 		Assert.Contains ("Ice at", screen[9]);
