@@ -136,7 +136,7 @@ public class MainMenuTests
 	[Fact]
 	public void PlayButtonsLoadTheGameInTheirMode ()
 	{
-		var screen = Host.Run ("press PlayOnePlayer; press GoHome; press PlayOnePlayer; press GoHome; press PlayTwoPlayers; press GoHome; press PlayTutorial");
+		var screen = Host.Run ("press PlayOnePlayer; press GoHome; press PlayOnePlayer; press GoHome; press PlayTwoPlayers; press GoHome; press PlayTutorial; press GoHome; press Reset");
 		Assert.Contains ("[TutorialMenu]", screen[1]);
 		Assert.Contains ("scene MainMenu", screen[2]);
 		Assert.Contains ("[GameMenu]", screen[3]);
@@ -144,6 +144,7 @@ public class MainMenuTests
 		Assert.Contains ("[MultiplayerGameMenu] LeftScore=\"0\", Timer=\"3:00\"", screen[5]);
 		Assert.DoesNotContain ("[GameMenu]", screen[5]);
 		Assert.Contains ("[TutorialMenu]", screen[7]);
+		Assert.Contains ("scene MainMenu", screen[9]);
 	}
 
 	[Fact]
