@@ -247,8 +247,6 @@ static class Program
 		return true;
 	}
 
-	static IEnumerable<GameObject> Below (GameObject obj) => Enumerable.Range (0, obj.transform.childCount).Select (i => obj.transform.GetChild (i).gameObject).SelectMany (c => new[] { c }.Concat (Below (c)));
-
 	static void Show ()
 	{
 		foreach (var line in Engine.printed.GroupBy (l => l)) {
@@ -262,7 +260,7 @@ static class Program
 		var canvas = GameObject.Find ("Canvas");
 		foreach (var panel in Enumerable.Range (0, canvas.transform.childCount).Select (i => canvas.transform.GetChild (i).gameObject).Where (p => p.activeSelf)) {
 			var parts = new List<string> ();
-			foreach (var obj in Below (panel).Where (g => g.activeInHierarchy)) {
+			foreach (var obj in panel.Tree ().Skip (1).Where (g => g.activeInHierarchy)) {
 				if (obj.GetComponent<Text> () is Text text) {
 					parts.Add (obj.name + "=\"" + text.text + "\"" + (text.color.ToString () == "green" ? " (green)" : ""));
 				} else if (obj.GetComponent<Button> () is Button button) {
