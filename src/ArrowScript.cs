@@ -78,15 +78,16 @@ public class ArrowScript : MonoBehaviour
 
 		EnemyControl enemy = character.GetComponent<EnemyControl>();
 		PlayerControl player = character.GetComponent<PlayerControl>();
+		int damage = isPlayerArrow ? PlayerControl.damageToDeal : EnemyControl.damageToDeal;
 
 		if (enemy != null)
 		{
-			enemy.TakeDamage(force, other, isPlayerArrow ? PlayerControl.damageToDeal : EnemyControl.damageToDeal);
+			enemy.TakeDamage(force, other, damage);
 		}
 		else if (player != null && !player.shield.activeSelf)
 		{
 			// An active shield stops the hit.
-			player.TakeDamage(force, other, isPlayerArrow ? PlayerControl.damageToDeal : EnemyControl.damageToDeal);
+			player.TakeDamage(force, other, damage);
 		}
 	}
 
