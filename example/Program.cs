@@ -56,8 +56,8 @@ static class Program
 			}
 			Show ();
 		}
-		// Unity writes PlayerPrefs when the application quits.
-		PlayerPrefs.Save ();
+		Engine.Quit ();
+		Show ();
 	}
 
 	static void Run (string[] words)
