@@ -14,7 +14,8 @@ using UnityEngine.UI;
 static class Program
 {
 	const string help = @"commands:
-  press HANDLER [ARG]        press a button: calls the public handler of an active component
+  press HANDLER [ARG]        press a button: calls the public handler of an active component,
+                             refused when each button that calls it is hidden or locked
   press OBJECT.SetActive B   a button that shows (true) or hides (false) an object
   drag X1 Y1 X2 Y2 [hold]    drag the pointer in screen pixels (800 x 480, origin bottom left);
                              hold keeps it pressed until release
@@ -137,6 +138,13 @@ static class Program
 			} else {
 				target.SetActive (bool.Parse (arg));
 			}
+			return;
+		}
+		// A hidden or locked button does not call its handler.
+		var click = (handler + " " + arg).Trim ();
+		var buttons = Scenes.onClick.Where (c => c.click == click).Select (c => c.button).ToList ();
+		if (buttons.Count > 0 && !buttons.Any (b => b.interactable && b.gameObject.activeInHierarchy)) {
+			Console.WriteLine ("  the button that calls " + click + " is hidden or locked");
 			return;
 		}
 		foreach (var component in Engine.ActiveComponents<MonoBehaviour> ()) {

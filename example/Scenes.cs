@@ -10,8 +10,12 @@ using UnityEngine.UI;
 /// </summary>
 static class Scenes
 {
+	/// <summary>The handler, with its argument, that each button of the scene calls, as a scene file's onClick holds it.</summary>
+	public static readonly List<(Button button, string click)> onClick = new List<(Button, string)> ();
+
 	public static void Build (string name)
 	{
+		onClick.Clear ();
 		if (name == "MainMenu") {
 			MainMenu ();
 		} else if (name == "GameOnePlayer") {
@@ -49,11 +53,11 @@ static class Scenes
 		return label;
 	}
 
-	static GameObject ButtonObj (GameObject parent, string name, bool active = true)
+	static GameObject ButtonObj (GameObject parent, string name, string click, bool active = true)
 	{
 		var button = Obj (name, parent, active: active);
 		button.AddComponent<Image> ();
-		button.AddComponent<Button> ();
+		onClick.Add ((button.AddComponent<Button> (), click));
 		return button;
 	}
 
@@ -101,12 +105,12 @@ static class Scenes
 		Loc (main, "TUTORIAL", "Tutorial");
 		Loc (main, "SHOP", "Shop");
 		Loc (main, "SETTINGS", "Settings");
-		var spinButton = ButtonObj (main, "SpinButton");
+		var spinButton = ButtonObj (main, "SpinButton", "ShowSpinMenu");
 		ui.spinTextToTranslate = Label (spinButton, "SpinLabel", "SPIN");
 		ui.spinTimer = Obj ("SpinTimer", spinButton);
 		ui.spinTimerDisplay = Label (ui.spinTimer, "SpinTimerText", "");
-		ui.LogInButton = ButtonObj (main, "LogInButton");
-		ui.LogOutButton = ButtonObj (main, "LogOutButton", false);
+		ui.LogInButton = ButtonObj (main, "LogInButton", "LogIn");
+		ui.LogOutButton = ButtonObj (main, "LogOutButton", "LogOut", false);
 		ui.UserImg = Obj ("UserImg", main);
 		ui.UserImg.AddComponent<RawImage> ();
 		ui.UserName = Label (main, "UserName", "Log In");
@@ -134,14 +138,14 @@ static class Scenes
 			daily.dayDisplays[i] = Label (ui.dailyRewardMenu, "Day" + (i + 1), "Day " + (i + 1));
 			daily.checkmarks[i] = Img (daily.dayDisplays[i].gameObject, "Done").gameObject;
 		}
-		Loc (ButtonObj (ui.dailyRewardMenu, "CollectButton"), "COLLECT", "Collect");
+		Loc (ButtonObj (ui.dailyRewardMenu, "CollectButton", "CollectReward"), "COLLECT", "Collect");
 
 		ui.rateMenu = Obj ("RateMenu", canvas, active: false);
 		Loc (ui.rateMenu, "RATE_US", "Rate us");
-		ButtonObj (ui.rateMenu, "RateButton");
+		ButtonObj (ui.rateMenu, "RateButton", "Rate");
 		ui.exitMenu = Obj ("ExitMenu", canvas, active: false);
 		Loc (ui.exitMenu, "EXIT_QUESTION", "Quit the game?");
-		ButtonObj (ui.exitMenu, "QuitButton");
+		ButtonObj (ui.exitMenu, "QuitButton", "QuitApp");
 	}
 
 	static GameObject Shop (GameObject canvas, GameObject noEnoughCoins)
@@ -163,21 +167,21 @@ static class Scenes
 		shop.arrowTab = Obj ("ArrowTab", panel);
 		shop.bowPrices = new[] { 0, 500, 1000, 2000, 3000 };
 		shop.arrowPrices = new[] { 0, 300, 600, 1200, 2000 };
-		shop.bowItems = Items (shop.bowTab, "Bow", shop.bowPrices);
-		shop.arrowItems = Items (shop.arrowTab, "Arrow", shop.arrowPrices);
-		shop.watchVieoButton = ButtonObj (panel, "WatchVideoButton");
+		shop.bowItems = Items (shop.bowTab, "Bow", shop.bowPrices, "BuyOrUseBow");
+		shop.arrowItems = Items (shop.arrowTab, "Arrow", shop.arrowPrices, "BuyOrUseArrow");
+		shop.watchVieoButton = ButtonObj (panel, "WatchVideoButton", "WatchVideo");
 		return panel;
 	}
 
 	/// <summary>Each item: child 0 its price, 1 the buy button, 2 the use button, 3 the in-use mark.</summary>
-	static Transform[] Items (GameObject tab, string name, int[] prices)
+	static Transform[] Items (GameObject tab, string name, int[] prices, string click)
 	{
 		return prices.Select ((price, i) => {
 			var item = Obj (name + i, tab);
 			item.AddComponent<Image> ();
 			Label (item, "Price", price.ToString ());
-			ButtonObj (item, "Buy");
-			ButtonObj (item, "Use", false);
+			ButtonObj (item, "Buy", click + " " + i);
+			ButtonObj (item, "Use", click + " " + i, false);
 			Img (item, "InUse", false);
 			return item.transform;
 		}).ToArray ();
@@ -200,12 +204,12 @@ static class Scenes
 		pin.AddComponent<BoxCollider2D> ();
 		pin.AddComponent<SpiningWheelPinScript> ();
 		wheel.spinTimer = Label (menu, "SpinText", "");
-		wheel.spinButton = ButtonObj (menu, "SpinButton");
-		wheel.payToSpinButton = ButtonObj (menu, "PayToSpinButton").GetComponent<Button> ();
+		wheel.spinButton = ButtonObj (menu, "SpinButton", "StartSpinning");
+		wheel.payToSpinButton = ButtonObj (menu, "PayToSpinButton", "PayToSpin").GetComponent<Button> ();
 		Label (wheel.payToSpinButton.gameObject, "Price", "400");
-		wheel.watchVideoButton = ButtonObj (menu, "WatchVideoButton");
-		wheel.claimButton = ButtonObj (menu, "ClaimButton");
-		wheel.closeButton = ButtonObj (menu, "CloseButton");
+		wheel.watchVideoButton = ButtonObj (menu, "WatchVideoButton", "WatchVideoToSpin");
+		wheel.claimButton = ButtonObj (menu, "ClaimButton", "Claim");
+		wheel.closeButton = ButtonObj (menu, "CloseButton", "Close");
 		wheel.itemWonBg = new GameObject ("ItemWonBg", typeof (RectTransform));
 		wheel.itemWonBg.transform.SetParent (menu.transform);
 		Obj ("Glow", wheel.itemWonBg);
@@ -327,13 +331,13 @@ static class Scenes
 		ui.soundIndicatorImage = Img (ui.gameMenu, "SoundButton");
 		ui.soundOnSprite = Art<Sprite> ("SoundOn");
 		ui.soundOffSprite = Art<Sprite> ("SoundOff");
-		ButtonObj (ui.gameMenu, "HealthButton");
+		ButtonObj (ui.gameMenu, "HealthButton", "BuyHealth");
 		ui.freeHealth = Obj ("FreeHealth", ui.gameMenu);
 		ui.freeHealthDisplay = Label (ui.freeHealth, "Count", "0");
-		ButtonObj (ui.gameMenu, "ShieldButton");
+		ButtonObj (ui.gameMenu, "ShieldButton", "BuyShield");
 		ui.freeShield = Obj ("FreeShield", ui.gameMenu);
 		ui.freeShieldDisplay = Label (ui.freeShield, "Count", "0");
-		ButtonObj (ui.gameMenu, "FreezeButton");
+		ButtonObj (ui.gameMenu, "FreezeButton", "BuyFreeze");
 		ui.freeFreeze = Obj ("FreeFreeze", ui.gameMenu);
 		ui.freeFreezeDisplay = Label (ui.freeFreeze, "Count", "0");
 
@@ -351,7 +355,7 @@ static class Scenes
 		Loc (ui.gameOverMenu, "GAME_OVER", "Game over");
 		ui.gameOverScoreDisplay = Label (ui.gameOverMenu, "Score", "0");
 		ui.gameOverBestScoreDisplay = Label (ui.gameOverMenu, "BestScore", "0");
-		ui.watchVideoButton = ButtonObj (ui.gameOverMenu, "WatchVideoButton", false);
+		ui.watchVideoButton = ButtonObj (ui.gameOverMenu, "WatchVideoButton", "WatchVideo", false);
 		ui.multiplayerGameOverMenu = Obj ("MultiplayerGameOver", canvas, active: false);
 		ui.multiplayerLeftPlayerScore = Label (ui.multiplayerGameOverMenu, "LeftScore", "0");
 		ui.multiplayerRightPlayerScore = Label (ui.multiplayerGameOverMenu, "RightScore", "0");

@@ -87,17 +87,19 @@ public class MainMenuTests
 	{
 		var folder = Host.NewFolder ();
 		Host.Prefs (folder, "string lastCollect " + Host.Today, "int coins 500");
-		var screen = Host.Run ("seed 2; press ShowSpinMenu; press StartSpinning; wait 17; press Claim; press PayToSpin; wait 17; press Claim; press PayToSpin; press WatchVideoToSpin; wait 1; press Close", folder);
+		var screen = Host.Run ("seed 2; press ShowSpinMenu; press StartSpinning; press Claim; wait 17; press Claim; press StartSpinning; press PayToSpin; wait 17; press Claim; press PayToSpin; press WatchVideoToSpin; wait 1; press Close", folder);
 		Assert.Contains ("SpinText=\"SPIN\", SpinButton, CloseButton", screen[2]);
 		Assert.Contains ("SpinText=\"23:59:59\"", screen[3]);
-		Assert.Matches ("audio: Spin \\(x[1-9][0-9]\\)", screen[4]);
-		Assert.Contains ("ClaimButton, CloseButton, Item[Shield], Amount=\"X 3\"", screen[4]);
-		Assert.Contains ("SpinButton (locked), PayToSpinButton, Price=\"400\", WatchVideoButton", screen[5]);
-		Assert.Contains ("Coins=\"100\"", screen[6]);
-		Assert.Contains ("[NoEnoughCoins]", screen[9]);
-		Assert.Contains ("ads: rewarded video shown", screen[10]);
-		Assert.Contains ("log: REPORT EVENT", screen[11]);
-		Assert.DoesNotContain ("[SpinMenu]", screen[12]);
+		Assert.Contains ("the button that calls Claim is hidden or locked", screen[4]);
+		Assert.Matches ("audio: Spin \\(x[1-9][0-9]\\)", screen[5]);
+		Assert.Contains ("ClaimButton, CloseButton, Item[Shield], Amount=\"X 3\"", screen[5]);
+		Assert.Contains ("SpinButton (locked), PayToSpinButton, Price=\"400\", WatchVideoButton", screen[6]);
+		Assert.Contains ("the button that calls StartSpinning is hidden or locked", screen[7]);
+		Assert.Contains ("Coins=\"100\"", screen[8]);
+		Assert.Contains ("[NoEnoughCoins]", screen[11]);
+		Assert.Contains ("ads: rewarded video shown", screen[12]);
+		Assert.Contains ("log: REPORT EVENT", screen[13]);
+		Assert.DoesNotContain ("[SpinMenu]", screen[14]);
 		Assert.Matches ("usedFreeShield\t([3-9]|1[0-9])", SavedPrefs (folder));
 	}
 
@@ -106,16 +108,16 @@ public class MainMenuTests
 	{
 		var folder = Host.NewFolder ();
 		Host.Prefs (folder, "string lastCollect " + Host.Today, "int coins 1200");
-		var screen = Host.Run ("press Shop.SetActive true; press BuyOrUseBow 2; press BuyOrUseArrow 4; press SwitchTabs 1; press BuyOrUseBow 0; press BuyOrUseBow 2; wait 1; press WatchVideo; wait 1", folder);
+		var screen = Host.Run ("press Shop.SetActive true; press BuyOrUseBow 2; press SwitchTabs 1; press BuyOrUseArrow 4; press SwitchTabs 0; press BuyOrUseBow 0; press BuyOrUseBow 2; wait 1; press WatchVideo; wait 1", folder);
 		Assert.Contains ("Power=\"15\", ShopCoins=\"1200\"", screen[1]);
 		Assert.Contains ("Power=\"25\", ShopCoins=\"200\"", screen[2]);
 		Assert.Contains ("Bow2, Price=\"1000\", InUse", screen[2]);
-		Assert.Contains ("[NoEnoughCoins]", screen[3]);
-		Assert.Contains ("ArrowTabButton[ActiveTab]", screen[4]);
-		Assert.Contains ("Arrow0, Price=\"0\", InUse", screen[4]);
-		Assert.Contains ("Power=\"15\", ShopCoins=\"200\"", screen[5]);
-		Assert.Contains ("Power=\"25\", ShopCoins=\"200\"", screen[6]);
-		Assert.Contains ("ShopCoins=\"300\"", screen[9]);
+		Assert.Contains ("ArrowTabButton[ActiveTab]", screen[3]);
+		Assert.Contains ("Arrow0, Price=\"0\", InUse", screen[3]);
+		Assert.Contains ("[NoEnoughCoins]", screen[4]);
+		Assert.Contains ("Power=\"15\", ShopCoins=\"200\"", screen[6]);
+		Assert.Contains ("Power=\"25\", ShopCoins=\"200\"", screen[7]);
+		Assert.Contains ("ShopCoins=\"300\"", screen[10]);
 		Assert.Contains ("usedBow\t2", SavedPrefs (folder));
 	}
 
