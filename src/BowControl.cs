@@ -126,9 +126,10 @@ public class BowControl : MonoBehaviour
 
 	public void DestroyCurrentArrow()
 	{
-		if (newArrow != null)
+		if (newArrow != null && hasArrow)
 		{
-			Destroy(newArrow);	
+			Destroy(newArrow.gameObject);
+			hasArrow = false;
 		}
 	}
 	public void ReleseBow()

@@ -63,8 +63,8 @@ public class EnemyArrowControl : MonoBehaviour
 	{
 		bombEffect.transform.position = position;
 		bombEffect.SetActive(true);
-		// A new bomb within a second moves the one effect object; the earlier timer may hide it
-		// early.
+		// A new bomb within a second moves the one effect object and restarts its timer.
+		CancelInvoke("DeactivateBombEffect");
 		Invoke("DeactivateBombEffect",1f);
 	}
 

@@ -662,7 +662,8 @@ public class GameUIControl : MonoBehaviour
 	{
 		EnemyControl.FreezeEnemy();
 		ice.SetActive(true);
-		// The freeze lasts 4 s of scaled time.
+		// The freeze lasts 4 s of scaled time, counted from the newest freeze.
+		CancelInvoke("DeactivateIce");
 		Invoke("DeactivateIce", 4);
 	}
 

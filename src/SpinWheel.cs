@@ -143,9 +143,9 @@ public class SpinWheel : MonoBehaviour {
 		randomTime = UnityEngine.Random.Range (2, 4);
 		itemNumber = UnityEngine.Random.Range (0, prize.Count);
 		Debug.Log ("item number");
-		// Example: randomTime 2, item 3, 36° slices gives 1440 + 216 = 1656°; the factor 2 on the
-		// item term makes the landing slot differ from itemNumber.
-		float maxAngle = 360 * 2 * randomTime + (itemNumber * 2 * anglePerItem);
+		// Example: randomTime 2, item 3, 36° slices gives 1440 + 108 = 1548°; the landing slot also
+		// depends on the start angle, so it differs from itemNumber, but any slot can come up.
+		float maxAngle = 360 * 2 * randomTime + (itemNumber * anglePerItem);
 		StartCoroutine (SpinTheWheel (5 * randomTime, maxAngle));
 
 		Debug.Log ("REPORT EVENT");
@@ -175,8 +175,8 @@ public class SpinWheel : MonoBehaviour {
 		
 		int prizeID = 0;
 		// The prize comes from the wheel's final angle, not from itemNumber; an angle near 360
-		// rounds to prize.Count, which matches no case and awards nothing.
-		prizeID = Mathf.RoundToInt (this.transform.eulerAngles.z / (360 / prize.Count));
+		// rounds to prize.Count, which is the slot at 0.
+		prizeID = Mathf.RoundToInt (this.transform.eulerAngles.z / (360 / prize.Count)) % prize.Count;
 		Debug.Log ("DISABLE SPIN AND START TIMER");
 		yield return new WaitForSeconds (1.1f);
 		AudioManager.Instance.PlaySpinDoneSound ();

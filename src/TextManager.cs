@@ -112,6 +112,10 @@ public class TextManager : MonoBehaviour
 				textTable.Add (first_key, value);
 			}
 		}
+		// A pair whose msgstr is the file's last line is stored too.
+		if (key != null && value != null) {
+			textTable [key] = value;
+		}
 		// These run only after a successful load; they depend on UIControl.Instance, so it must
 		// exist before any language is loaded. setLng is set first, so the reopened tx_LOC labels
 		// take the new texts.

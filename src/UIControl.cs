@@ -180,7 +180,7 @@ public class UIControl : MonoBehaviour {
 				rateMenu.SetActive (false);
 			} else if (noEnoughCoins.activeSelf) {
 				noEnoughCoins.SetActive (false);
-			}	else if (!shopPanel.activeSelf) {
+			}	else if (!shopPanel.activeSelf && !exitMenu.activeSelf) {
 				exitMenu.SetActive (true);
 			} else if (shopPanel.activeSelf) {
 				shopPanel.SetActive (false);

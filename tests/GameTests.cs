@@ -16,17 +16,19 @@ public class GameTests
 	public void DrawAimAndReleaseHitTheEnemyWithTheEquippedBowAndArrow ()
 	{
 		var folder = Veteran ("int usedBow 2", "int usedArrow 3");
-		var screen = Host.Run ("press PlayOnePlayer; drag 300 300 60 200; hit Enemies/Body; drag 150 240 90 240; drag 150 240 250 240; drag 150 240 50 200; hit Enemies/LegB; drag 150 240 50 200; hit Enemies/Head; wait 2.5; quit", folder);
+		var screen = Host.Run ("press PlayOnePlayer; drag 300 300 60 200; hit Enemies/Body; drag 150 240 90 240; drag 150 240 250 240; drag 150 240 50 200; drag 150 240 160 240; hit Enemies/LegB; drag 150 240 50 200; hit Enemies/Head; wait 2.5; quit", folder);
 		Assert.Contains ("player health 100, bar 0.97, deals 40", screen[1]);
 		Assert.Contains ("newest projectile Arrow flying with force (20.00, 8.33)", screen[2]);
 		Assert.Contains ("enemy Archer health 60", screen[3]);
 		Assert.Contains ("flying with force (20.00, 0.00)", screen[4]);
 		Assert.Contains ("flying with force (0.00, 0.00)", screen[5]);
-		Assert.Contains ("enemy Archer health 20", screen[7]);
-		Assert.Contains ("HeadshotText at (5.50, -0.30)", screen[9]);
-		Assert.Contains ("Score=\"1\", Coins=\"120\"", screen[9]);
-		Assert.Contains ("enemy Archer health -80 (fallen)", screen[9]);
-		Assert.Contains ("enemy SpearThrower health 100, deals 25", screen[10]);
+		// A tap while the arrow flies leaves it flying.
+		Assert.Contains ("newest projectile Arrow flying with force (18.57, 7.43)", screen[7]);
+		Assert.Contains ("enemy Archer health 20", screen[8]);
+		Assert.Contains ("HeadshotText at (5.50, -0.30)", screen[10]);
+		Assert.Contains ("Score=\"1\", Coins=\"120\"", screen[10]);
+		Assert.Contains ("enemy Archer health -80 (fallen)", screen[10]);
+		Assert.Contains ("enemy SpearThrower health 100, deals 25", screen[11]);
 		// The coins the game earned are written when the application quits.
 		Assert.Contains ("coins\t120", File.ReadAllText (Path.Combine (folder, "PlayerPrefs.txt")));
 	}

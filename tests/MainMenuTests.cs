@@ -87,20 +87,21 @@ public class MainMenuTests
 	{
 		var folder = Host.NewFolder ();
 		Host.Prefs (folder, "string lastCollect " + Host.Today, "int coins 500");
-		var screen = Host.Run ("seed 2; press ShowSpinMenu; press StartSpinning; press Claim; wait 17; press Claim; press StartSpinning; press PayToSpin; wait 17; press Claim; press PayToSpin; press WatchVideoToSpin; wait 1; press Close", folder);
+		var screen = Host.Run ("seed 6; press ShowSpinMenu; press StartSpinning; press Claim; wait 17; press Claim; press StartSpinning; press PayToSpin; wait 17; press Claim; press PayToSpin; press WatchVideoToSpin; wait 1; press Close", folder);
 		Assert.Contains ("SpinText=\"SPIN\", SpinButton, CloseButton", screen[2]);
 		Assert.Contains ("SpinText=\"23:59:59\"", screen[3]);
 		Assert.Contains ("the button that calls Claim is hidden or locked", screen[4]);
 		Assert.Matches ("audio: Spin \\(x[1-9][0-9]\\)", screen[5]);
-		Assert.Contains ("ClaimButton, CloseButton, Item[Shield], Amount=\"X 3\"", screen[5]);
+		// Every slot can come up: this free spin lands on 150 coins.
+		Assert.Contains ("ClaimButton, CloseButton, Amount=\"X 150\"", screen[5]);
 		Assert.Contains ("SpinButton (locked), PayToSpinButton, Price=\"400\", WatchVideoButton", screen[6]);
 		Assert.Contains ("the button that calls StartSpinning is hidden or locked", screen[7]);
-		Assert.Contains ("Coins=\"100\"", screen[8]);
+		Assert.Contains ("Coins=\"250\"", screen[8]);
 		Assert.Contains ("[NoEnoughCoins]", screen[11]);
 		Assert.Contains ("ads: rewarded video shown", screen[12]);
 		Assert.Contains ("log: REPORT EVENT", screen[13]);
 		Assert.DoesNotContain ("[SpinMenu]", screen[14]);
-		Assert.Matches ("usedFreeShield\t([3-9]|1[0-9])", SavedPrefs (folder));
+		Assert.Matches ("usedFreeFreeze\t([3-9]|1[0-9])", SavedPrefs (folder));
 	}
 
 	[Fact]
