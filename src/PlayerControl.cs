@@ -384,7 +384,8 @@ public class PlayerControl : MonoBehaviour
 	public void ActivateShield()
 	{
 		shield.SetActive(true);
-		// The shield lasts 6 s of scaled time.
+		// The shield lasts 6 s of scaled time, counted from the newest shield.
+		CancelInvoke("DeactivateShield");
 		Invoke("DeactivateShield", 6);
 	}
 
