@@ -94,7 +94,7 @@ public class BowControl : MonoBehaviour
 		dragLine.SetPosition(0, startPos);
 		dragLine.SetPosition(1, startPos);
 		
-		dragAim.gameObject.SetActive(true);
+		dragAim.SetActive(true);
 
 		hasArrow = true;
 		AudioManager.Instance.PlayDrawBowSound();

@@ -79,22 +79,22 @@ public class SpearContol : MonoBehaviour
 		if (currentWeight == 0) {
 			// The first flag that is set wins; with none set, a spear is used.
 			if (workWithAxe) {
-				spear = ((GameObject)Instantiate (EnemyArrowControl.Instance.GetAxe (), spearPos.position, Quaternion.Euler (transform.eulerAngles))).GetComponent<ArrowScript> ();
+				spear = Instantiate (EnemyArrowControl.Instance.GetAxe (), spearPos.position, Quaternion.Euler (transform.eulerAngles)).GetComponent<ArrowScript> ();
 				spear.name = "Axe";
 			} else if (workWithKnives) {
-				spear = ((GameObject)Instantiate (EnemyArrowControl.Instance.GetKnife (), spearPos.position, Quaternion.Euler (transform.eulerAngles))).GetComponent<ArrowScript> ();
+				spear = Instantiate (EnemyArrowControl.Instance.GetKnife (), spearPos.position, Quaternion.Euler (transform.eulerAngles)).GetComponent<ArrowScript> ();
 				spear.name = "Knife";
 			} else if (workWithBombs) {
-				spear = ((GameObject)Instantiate (EnemyArrowControl.Instance.GetBomb (), spearPos.position, Quaternion.Euler (transform.eulerAngles))).GetComponent<ArrowScript> ();
+				spear = Instantiate (EnemyArrowControl.Instance.GetBomb (), spearPos.position, Quaternion.Euler (transform.eulerAngles)).GetComponent<ArrowScript> ();
 				spear.name = "Bomb";
 			} else if (workWithShuriken) {
-				spear = ((GameObject)Instantiate (EnemyArrowControl.Instance.GetShuriken (), spearPos.position, Quaternion.Euler (transform.eulerAngles))).GetComponent<ArrowScript> ();
+				spear = Instantiate (EnemyArrowControl.Instance.GetShuriken (), spearPos.position, Quaternion.Euler (transform.eulerAngles)).GetComponent<ArrowScript> ();
 				spear.name = "Shuriken";
 			} else if (workWithMace) {
-				spear = ((GameObject)Instantiate (EnemyArrowControl.Instance.GetMace (), spearPos.position, Quaternion.Euler (transform.eulerAngles))).GetComponent<ArrowScript> ();
+				spear = Instantiate (EnemyArrowControl.Instance.GetMace (), spearPos.position, Quaternion.Euler (transform.eulerAngles)).GetComponent<ArrowScript> ();
 				spear.name = "Mace";
 			} else {
-				spear = ((GameObject)Instantiate (EnemyArrowControl.Instance.GetSpear (), spearPos.position, Quaternion.Euler (transform.eulerAngles))).GetComponent<ArrowScript> ();
+				spear = Instantiate (EnemyArrowControl.Instance.GetSpear (), spearPos.position, Quaternion.Euler (transform.eulerAngles)).GetComponent<ArrowScript> ();
 				spear.name = "Spear";
 			}
 		
@@ -106,7 +106,7 @@ public class SpearContol : MonoBehaviour
 
 	Vector2 GetForceFrom(Vector3 fromPos, Vector3 toPos)
 	{
-		return (Vector2)(fromPos - toPos);
+		return fromPos - toPos;
 	}
 
 	/// <summary>

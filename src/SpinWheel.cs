@@ -153,7 +153,7 @@ public class SpinWheel : MonoBehaviour {
 	
 	void Update () {
 		if (itemWonBg.activeSelf) {
-			rotatingItemWonBg.transform.Rotate (Vector3.forward, -5 * Time.deltaTime);
+			rotatingItemWonBg.Rotate (Vector3.forward, -5 * Time.deltaTime);
 		}
 	}
 	
@@ -226,7 +226,7 @@ public class SpinWheel : MonoBehaviour {
 			break;
 		case 6: // 2X ALL		
 			Debug.Log ("2x health,life,freeze");
-			jackpotWon.gameObject.SetActive (true);
+			jackpotWon.SetActive (true);
 			AddLife (2);
 			AddFreeze (2);
 			AddShield (2);
