@@ -156,7 +156,7 @@ public class DailyChallangeScript : MonoBehaviour
 			collected = true;
 			// Only the weekday name is stored, so a gap of exactly one week looks like "same day"
 			// and is skipped.
-			PlayerPrefs.SetString("lastCollect",((DateTime.Now.DayOfWeek)).ToString());
+			PlayerPrefs.SetString("lastCollect",DateTime.Now.DayOfWeek.ToString());
 
 			if (currentReward == 0)
 			{

@@ -297,10 +297,7 @@ public class GameUIControl : MonoBehaviour
 			}
 			else
 			{
-				if (!AdManager.isVideoAvailable)
-				{
-					AdManager.CheckIfVideoAvailable();
-				}
+				AdManager.CheckIfVideoAvailable();
 				watchVideoButton.SetActive(false);
 
 				Invoke("CheckForVideoDelay", 0.5f);
@@ -404,7 +401,7 @@ public class GameUIControl : MonoBehaviour
 
 					timeLeft--;
 					// This is integer arithmetic, so for example 125 gives "2:05".
-					tmpSeconds = Mathf.RoundToInt(timeLeft % 60);
+					tmpSeconds = timeLeft % 60;
 
 					if (tmpSeconds < 10)
 					{
@@ -415,7 +412,7 @@ public class GameUIControl : MonoBehaviour
 						tmpSecondsString = tmpSeconds.ToString();
 					}
 
-					timerDisplay.text = "" + Mathf.RoundToInt(timeLeft / 60) + ":" + tmpSecondsString;
+					timerDisplay.text = timeLeft / 60 + ":" + tmpSecondsString;
 
 					// When time runs out the timescale is frozen, and the active game-over menu
 					// stops further ticks.

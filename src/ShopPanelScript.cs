@@ -108,9 +108,7 @@ public class ShopPanelScript : MonoBehaviour {
 			watchVieoButton.SetActive (true);
 		} else {
 			watchVieoButton.SetActive (false);
-			if (!AdManager.isVideoAvailable) {
-				AdManager.CheckIfVideoAvailable ();
-			}
+			AdManager.CheckIfVideoAvailable ();
 			// Waits 0.25 seconds for the availability check to finish before deciding whether to
 			// show the button.
 			Invoke ("ActivateVideoButtonWithDelay", 0.25f);

@@ -173,10 +173,9 @@ public class SpinWheel : MonoBehaviour {
 		
 		transform.eulerAngles = new Vector3 (0.0f, 0.0f, -maxAngle + startAngle);
 		
-		int prizeID = 0;
 		// The prize comes from the wheel's final angle, not from itemNumber; an angle near 360
 		// rounds to prize.Count, which is the slot at 0.
-		prizeID = Mathf.RoundToInt (this.transform.eulerAngles.z / (360 / prize.Count)) % prize.Count;
+		int prizeID = Mathf.RoundToInt (transform.eulerAngles.z / anglePerItem) % prize.Count;
 		Debug.Log ("DISABLE SPIN AND START TIMER");
 		yield return new WaitForSeconds (1.1f);
 		AudioManager.Instance.PlaySpinDoneSound ();

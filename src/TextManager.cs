@@ -63,7 +63,7 @@ public class TextManager : MonoBehaviour
 			return false;
 		}
 		// Attach the filename to the resources directory. (Resources/ + Languages/x.y.z)
-		string path = "Languages/" + filename + string.Empty;
+		string path = "Languages/" + filename;
 
 		TextAsset file = Resources.Load (path, typeof(TextAsset)) as TextAsset;
 		if (file == null) {
